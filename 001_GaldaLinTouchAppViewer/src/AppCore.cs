@@ -30,6 +30,10 @@ namespace GaldaLin.TouchApp.Viewer
 		public const string PREF_FILE_NAME = "PreferencesFile";
 		public const string PREF_KEY_WEBVIEW_REFRESH = "KEY_WEBVIEW_REFRESH";
 
+		public const string APPINFO_FILE = "appinfo.xml";
+
+		public static readonly API.ServerApi ServerApi = new API.ServerApi();
+
 		private static string _dataPath = null;
 
 		private static string _defaultUserAgent = null;
@@ -229,6 +233,22 @@ namespace GaldaLin.TouchApp.Viewer
 				}
 				return _dataPath;
 			}
+		}
+
+		/// <summary>
+		/// The path of <paramref name="name"/> in the data folder.
+		/// </summary>
+		public static string FilePath( string name )
+		{
+			return Path.Combine( AppCore.DataPath, name );
+		}
+
+		/// <summary>
+		/// The folder of the tenants' icons, in the data folder.
+		/// </summary>
+		public static string TENANT_DIR
+		{
+			get { return FilePath( "tenants" ); }
 		}
 
 		public static IFileSystemAdapter FileSys
