@@ -38,6 +38,9 @@ namespace Stubs.Server
 		/// <summary>Paths asked for, in order, for tests to read.</summary>
 		public readonly List<string> Requests = new List<string> ();
 
+		/// <summary>The User-Agent of the last request.</summary>
+		public string LastUserAgent;
+
 		/// <summary>How many of the next requests fail with 500.</summary>
 		public int FailNext;
 
@@ -93,6 +96,7 @@ namespace Stubs.Server
 			var path = request.Url.AbsolutePath;
 			lock (Requests)
 				Requests.Add (path);
+			LastUserAgent = request.UserAgent;
 			try {
 				if (Interlocked.Decrement (ref FailNext) >= 0)
 					response.StatusCode = 500;
