@@ -61,13 +61,16 @@ namespace GaldaLin.TouchApp.Viewer
 	}
 
 	/// <summary>
-	/// The build's settings from assets/buildinfo.xml: the servers the app talks to.
+	/// The build's settings from assets/buildinfo.xml: the servers the app talks to and its push settings.
 	/// </summary>
 	[XmlRoot( "BuildInfo" )]
 	public class BuildInfo
 	{
 		public string WebServiceAddress { get; set; }
 		public string ApiAddress { get; set; }
+		public string GcmSenderId { get; set; }
+		public string HubPath { get; set; }
+		public string HubConnectionString { get; set; }
 
 		public static BuildInfo FromStream( Stream stream )
 		{

@@ -19,6 +19,7 @@ using Newtonsoft.Json;
 using Rivets;
 using System;
 using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.Threading;
 
 namespace GaldaLin.TouchApp.Viewer.Android

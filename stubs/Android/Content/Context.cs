@@ -12,18 +12,43 @@ namespace Android.Content
 
 	public class Context : Java.Lang.Object
 	{
+		public const string NotificationService = "notification";
+		public const string LocationService = "location";
+
 		readonly string dataFolder;
 		readonly Res.AssetManager assets;
 
 		public Context (string dataFolder, string assetsFolder)
 		{
 			this.dataFolder = dataFolder;
+			if (dataFolder != null)
+				Directory.CreateDirectory (dataFolder);
 			assets = new Res.AssetManager (assetsFolder);
 		}
 
 		public Context ()
 			: this (App.Application.Context?.dataFolder, App.Application.Context?.assets.Folder)
 		{
+		}
+
+		public Res.Resources Resources {
+			get { return Res.Resources.System; }
+		}
+
+		public string GetString (int resId, params object[] formatArgs)
+		{
+			return Resources.GetString (resId, formatArgs);
+		}
+
+		public ContentResolver ContentResolver { get; } = new ContentResolver ();
+
+		internal string DataFolder {
+			get { return dataFolder; }
+		}
+
+		public object GetSystemService (string name)
+		{
+			return name == NotificationService ? App.Host.Notifications : name == LocationService ? (object) Android.Locations.LocationManager.Instance : null;
 		}
 
 		public Res.AssetManager Assets {
@@ -36,6 +61,17 @@ namespace Android.Content
 			var dir = new Java.IO.File (Path.Combine (dataFolder, "app_" + name));
 			dir.Mkdirs ();
 			return dir;
+		}
+	}
+}
+
+namespace Android.Content
+{
+	public class ContentResolver : Java.Lang.Object
+	{
+		public Stream OpenInputStream (Android.Net.Uri uri)
+		{
+			return File.OpenRead (uri.Path);
 		}
 	}
 }

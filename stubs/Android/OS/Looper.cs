@@ -43,8 +43,16 @@ namespace Android.OS
 			return main.IsValueCreated && Thread.CurrentThread == main.Value.thread ? main.Value : null;
 		}
 
+		int pending;
+
+		/// <summary>Work posted and not yet finished; what it posts is counted before it finishes.</summary>
+		internal int Pending {
+			get { return Volatile.Read (ref pending); }
+		}
+
 		internal void Post (Action action)
 		{
+			Interlocked.Increment (ref pending);
 			queue.Add (action);
 		}
 
@@ -57,6 +65,7 @@ namespace Android.OS
 				} catch (Exception e) {
 					Android.Util.Log.Error ("AndroidRuntime", "FATAL EXCEPTION: main " + e);
 				}
+				Interlocked.Decrement (ref pending);
 			}
 		}
 
