@@ -14,7 +14,6 @@ namespace GaldaLin.TouchApp.Tests
 		public CacheTests()
 		{
 			TestHost.Reset();
-			Cache.Instance.Clear();
 		}
 
 		public void Dispose()

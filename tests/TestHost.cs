@@ -1,8 +1,12 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Linq;
+using System.Threading;
 using Android.App;
 using Android.Content;
+using Android.Content.Res;
+using Android.Views;
 using GaldaLin.TouchApp.Viewer;
 using Stubs.Server;
 using Xunit;
@@ -47,12 +51,61 @@ namespace GaldaLin.TouchApp.Tests
 			}
 			var data = Path.Combine( Path.GetTempPath(), "galdalin-tests", Guid.NewGuid().ToString( "N" ) );
 			Application.Context = new Context( data, Path.Combine( AppContext.BaseDirectory, "Assets" ) );
+			Host.Run( () => Host.Stack.Clear() );
+			Host.Started.Clear();
+			Host.Dialogs.Clear();
+			Host.Notifications.CancelAll();
+			Android.Widget.Toast.Shown.Clear();
+			Android.Locations.LocationManager.DeviceLocation = null;
+			com.microsoft.windowsazure.messaging.NotificationHub.Registrations.Clear();
+			Cache.Instance.Clear();
 			foreach( var field in typeof( AppCore ).GetFields( BindingFlags.Static | BindingFlags.NonPublic ) )
 			{
 				if( !field.IsInitOnly && !field.IsLiteral )
 				{
 					field.SetValue( null, field.FieldType.IsValueType ? Activator.CreateInstance( field.FieldType ) : null );
 				}
+			}
+		}
+	
+		/// <summary>
+		/// Waits, as the device does, until the condition holds (or five seconds pass) and asserts it.
+		/// </summary>
+		public static void WaitFor( Func<bool> condition )
+		{
+			for( int i = 0; i < 100 && !condition(); i++ )
+			{
+				Thread.Sleep( 50 );
+				Host.Idle();
+			}
+			Assert.True( condition() );
+		}
+
+		public static View View( string name )
+		{
+			return Host.Top.FindViewById( Resources.IdOf( "@id/" + name ) );
+		}
+
+		public static void Click( string name )
+		{
+			Host.Run( () => View( name ).PerformClick() );
+		}
+
+		public static void Type( string name, string text )
+		{
+			Host.Run( () => ( (Android.Widget.EditText)View( name ) ).Text = text );
+		}
+
+		public static string Text( string name )
+		{
+			return ( (Android.Widget.TextView)View( name ) ).Text;
+		}
+
+		public static Intent LastStarted()
+		{
+			lock( Host.Started )
+			{
+				return Host.Started.LastOrDefault();
 			}
 		}
 	}
