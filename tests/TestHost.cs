@@ -40,6 +40,20 @@ namespace GaldaLin.TouchApp.Tests
 		/// </summary>
 		public static void Reset()
 		{
+			// lets the last test's work (such as MainActivity's app-info refresh) end in its own folder
+			int seen;
+			do
+			{
+				seen = Server.Requests.Count;
+				Thread.Sleep( 100 );
+				Host.Idle();
+			}
+			while( Server.Requests.Count != seen );
+			var save = (System.Threading.Tasks.Task)typeof( AppCore ).GetField( "_saveCurInfoTask", BindingFlags.Static | BindingFlags.NonPublic ).GetValue( null );
+			if( save != null )
+			{
+				( (IAsyncResult)save ).AsyncWaitHandle.WaitOne( 5000 );
+			}
 			Server.FailNext = 0;
 			lock( Server.Requests )
 			{
