@@ -44,11 +44,11 @@ namespace GaldaLin.TouchApp.Tests
 			int seen;
 			do
 			{
-				seen = Server.Requests.Count;
+				seen = Server.Requests.Count + Android.Util.Log.Lines.Count;
 				Thread.Sleep( 100 );
 				Host.Idle();
 			}
-			while( Server.Requests.Count != seen );
+			while( Server.Requests.Count + Android.Util.Log.Lines.Count != seen );
 			var save = (System.Threading.Tasks.Task)typeof( AppCore ).GetField( "_saveCurInfoTask", BindingFlags.Static | BindingFlags.NonPublic ).GetValue( null );
 			if( save != null )
 			{
