@@ -73,7 +73,7 @@ static class Program
 		case "notification": Host.OpenNotification (int.Parse (w [1])); break;
 		case "push":
 			var push = new Intent (Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE);
-			foreach (Match m in Regex.Matches (string.Join (" ", w.Skip (1)), @"(\w+)=(""[^""]*""|\S+)"))
+			foreach (Match m in Regex.Matches (string.Join (" ", w.Skip (1)), @"(\w+)=(\{[^{}]*\}|""[^""]*""|\S+)"))
 				push.PutExtra (m.Groups [1].Value, m.Groups [2].Value.Trim ('"'));
 			Gcm.Client.GcmClient.Deliver (Application.Context, push).Wait ();
 			break;
