@@ -49,7 +49,7 @@ namespace GaldaLin.TouchApp.Tests
 			AppCore.SaveAppInfo( inactive ).Wait();
 			Assert.False( AppCore.IsDisabled );
 
-			typeof( AppCore ).GetField( "_isPreviewApp", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic ).SetValue( null, (bool?)false );
+			TestHost.SetAppCore( "_isPreviewApp", false );
 			Assert.True( AppCore.IsDisabled );
 		}
 

@@ -93,7 +93,7 @@ namespace GaldaLin.TouchApp.Tests
 		[Fact]
 		public void ShareContentIsTheCurrentTenantsForAMultiTenantApp()
 		{
-			typeof( AppCore ).GetField( "_isMulti", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic ).SetValue( null, (bool?)true );
+			TestHost.SetAppCore( "_isMulti", true );
 			Assert.Equal( "Try the Demo App", AppCore.ShareContent );
 
 			AppCore.TenantDB.CurrentTenant = new Tenant { Id = 0, ShareContent = "ignored" };

@@ -72,7 +72,7 @@ namespace GaldaLin.TouchApp.Tests
 		[Fact]
 		public void DisabledAppShowsItsDisabledPage()
 		{
-			typeof( AppCore ).GetField( "_isPreviewApp", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic ).SetValue( null, (bool?)false );
+			TestHost.SetAppCore( "_isPreviewApp", false );
 			var inactive = AppCore.CurrentAppInfo.StreamCopy();
 			inactive.IsActive = false;
 			AppCore.SaveAppInfo( inactive ).Wait();

@@ -31,7 +31,7 @@ namespace GaldaLin.TouchApp.Tests
 			Assert.Single( Host.Stack );
 
 			TestHost.Reset();
-			typeof( AppCore ).GetField( "_isPreviewApp", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic ).SetValue( null, (bool?)false );
+			TestHost.SetAppCore( "_isPreviewApp", false );
 			Host.Deliver( new Intent( Intent.ActionMain ) );
 			Assert.IsType<MainActivity>( Host.Top );
 		}

@@ -27,7 +27,7 @@ namespace GaldaLin.TouchApp.Tests
 		{
 			TestHost.Server.SetSubscription( 9, true );
 			await AppCore.ServerApi.GetApplication( "shops@galdalin.test", "9" );
-			typeof( AppCore ).GetField( "_isMulti", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic ).SetValue( null, (bool?)true );
+			TestHost.SetAppCore( "_isMulti", true );
 			Host.Deliver( new Intent( Application.Context, typeof( MainActivity ) ) );
 			Host.Run( () => ( (FooterView)TestHost.View( "footerView" ) ).TapLink( "native://tenants" ) );
 

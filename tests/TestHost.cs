@@ -95,6 +95,14 @@ namespace GaldaLin.TouchApp.Tests
 			Assert.True( condition() );
 		}
 
+		/// <summary>
+		/// Sets what AppCore caches from the bundled app, to stand for another kind of build.
+		/// </summary>
+		public static void SetAppCore( string field, bool value )
+		{
+			typeof( AppCore ).GetField( field, BindingFlags.Static | BindingFlags.NonPublic ).SetValue( null, (bool?)value );
+		}
+
 		public static View View( string name )
 		{
 			return Host.Top.FindViewById( Resources.IdOf( "@id/" + name ) );
