@@ -85,11 +85,6 @@ namespace Android.App
 		{
 			Host.Finish (this);
 		}
-
-		public void RunOnUiThread (Action action)
-		{
-			new Handler (Looper.MainLooper).Post (action);
-		}
 	}
 
 	public class Menu : Java.Lang.Object, IMenu

@@ -54,7 +54,6 @@ namespace Android.Content
 	[Flags]
 	public enum ActivityFlags
 	{
-		ClearTop = 0x04000000,
 		ClearTask = 0x00008000,
 		NewTask = 0x10000000,
 	}
@@ -68,7 +67,6 @@ namespace Android.Content
 		public const string ActionChooser = "android.intent.action.CHOOSER";
 		public const string CategoryDefault = "android.intent.category.DEFAULT";
 		public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
-		public const string CategoryLauncher = "android.intent.category.LAUNCHER";
 		public const string ExtraEmail = "android.intent.extra.EMAIL";
 		public const string ExtraSubject = "android.intent.extra.SUBJECT";
 		public const string ExtraText = "android.intent.extra.TEXT";

@@ -145,7 +145,6 @@ namespace Android.Webkit
 			});
 		}
 
-		public void StopLoading () {}
 		public void Destroy () {}
 	}
 }

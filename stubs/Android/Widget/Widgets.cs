@@ -39,7 +39,6 @@ namespace Android.Widget
 	public class CheckBox : Button
 	{
 		public CheckBox (Context context) : base (context) {}
-		public bool Checked { get; set; }
 	}
 
 	public class ImageView : View
