@@ -189,6 +189,18 @@ namespace GaldaLin.TouchApp.Tests
 			Assert.True( AppCore.ServerApi.ValidSubscription );
 			Assert.Same( paid, AppCore.CurrentAppInfo );
 			Assert.Equal( "Shops", ( await AppCore.ServerApi.GetApplicationView( "9" ) ).Name );
+
+			TestHost.Server.Stop();
+			try
+			{
+				Assert.Null( await AppCore.ServerApi.GetApplication( "shops@galdalin.test", "9" ) );
+				Assert.False( AppCore.ServerApi.ValidSubscription );
+				Assert.Null( await AppCore.ServerApi.GetApplicationView( "9" ) );
+			}
+			finally
+			{
+				TestHost.Server.Start();
+			}
 		}
 
 		[Fact]

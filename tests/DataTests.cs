@@ -78,7 +78,7 @@ namespace GaldaLin.TouchApp.Tests
 
 			await db.UpdateTenantList();
 			Assert.Equal( new[] { 0, 91, 92, 93 }, db.Tenants.Select( t => t.Id ).OrderBy( i => i ) );
-			Assert.Equal( new[] { 91, 92 }, db.FindMissingIcons().Select( t => t.Id ).OrderBy( i => i ) );
+			Assert.Equal( new[] { 91, 92, 93 }, db.FindMissingIcons().Select( t => t.Id ).OrderBy( i => i ) );
 
 			var north = db.Tenants.Single( t => t.Id == 91 );
 			Assert.Equal( 91, await db.DownloadIcon( north ) );
@@ -86,8 +86,16 @@ namespace GaldaLin.TouchApp.Tests
 			Assert.Equal( AppCore.TENANT_DIR, Path.GetDirectoryName( icon ) );
 			Assert.EndsWith( AppCore.GEN_FILE_SUFFIX, icon );
 			Assert.True( File.Exists( icon ) );
-			Assert.Equal( new[] { 92 }, db.FindMissingIcons().Select( t => t.Id ) );
 			Assert.Null( db.FindSettings( 92 ) );
+
+			// 93's icon answers 404: nothing is recorded and it stays missing
+			Assert.Equal( 93, await db.DownloadIcon( db.Tenants.Single( t => t.Id == 93 ) ) );
+			Assert.Null( db.FindSettings( 93 ) );
+			Assert.Equal( new[] { 92, 93 }, db.FindMissingIcons().Select( t => t.Id ).OrderBy( i => i ) );
+
+			TestHost.Server.FailNext = 1;
+			await db.UpdateTenantList();
+			Assert.Equal( 4, db.Tenants.Count );
 		}
 
 		[Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -24,12 +25,20 @@ namespace GaldaLin.TouchApp.Viewer.API
 		public bool ValidSubscription { get; private set; }
 
 		/// <summary>
-		/// Looks the app up by email and id; null when the server has no such app. Only an app with a
-		/// valid subscription becomes the current AppInfo.
+		/// Looks the app up by email and id; null when the server has no such app or can't be reached.
+		/// Only an app with a valid subscription becomes the current AppInfo.
 		/// </summary>
 		public async Task<AppInfo> GetApplication( string email, string appid )
 		{
-			var appInfo = await AppInfoCache.GetAppInfoAsync( email, appid );
+			AppInfo appInfo = null;
+			try
+			{
+				appInfo = await AppInfoCache.GetAppInfoAsync( email, appid );
+			}
+			catch( Exception ex )
+			{
+				TraceLog.Error( TAG, "Looking up app {0} failed: {1}", appid, ex.Message );
+			}
 			ValidSubscription = appInfo != null && appInfo.CanPreview;
 			if( appInfo == null )
 			{
@@ -44,9 +53,20 @@ namespace GaldaLin.TouchApp.Viewer.API
 			return appInfo;
 		}
 
-		public Task<ApplicationView> GetApplicationView( string appid )
+		/// <summary>
+		/// The app's view; null when the server can't be reached.
+		/// </summary>
+		public async Task<ApplicationView> GetApplicationView( string appid )
 		{
-			return AppInfoCache.GetAppViewAsync( _email, appid );
+			try
+			{
+				return await AppInfoCache.GetAppViewAsync( _email, appid );
+			}
+			catch( Exception ex )
+			{
+				TraceLog.Error( TAG, "Getting the view of app {0} failed: {1}", appid, ex.Message );
+				return null;
+			}
 		}
 
 		public Task<List<PushAPIResponse>> GetPushes( int appId )

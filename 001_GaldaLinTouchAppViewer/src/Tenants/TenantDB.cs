@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -53,11 +54,21 @@ namespace GaldaLin.TouchApp.Viewer
 		public Tenant CurrentTenant { get; set; }
 
 		/// <summary>
-		/// Replaces the stored tenants with the server's list for the current app.
+		/// Replaces the stored tenants with the server's list for the current app; they stay when the
+		/// server can't give it.
 		/// </summary>
 		public async Task UpdateTenantList()
 		{
-			var tenants = await AppCore.ServerApi.GetTenants( AppCore.CurrentAppInfo.AppId );
+			List<Tenant> tenants;
+			try
+			{
+				tenants = await AppCore.ServerApi.GetTenants( AppCore.CurrentAppInfo.AppId );
+			}
+			catch( Exception ex )
+			{
+				TraceLog.Error( TAG, "Updating the tenant list failed: {0}", ex.Message );
+				return;
+			}
 			_db.RunInTransaction( () =>
 			{
 				_db.DeleteAll<Tenant>();
@@ -80,20 +91,29 @@ namespace GaldaLin.TouchApp.Viewer
 		}
 
 		/// <summary>
-		/// Downloads the tenant's icon into a new file in TENANT_DIR and records it in its settings.
+		/// Downloads the tenant's icon into a new file in TENANT_DIR and records it in its settings;
+		/// a failed download records nothing, so the icon stays missing.
 		/// </summary>
 		/// <returns>The tenant's Id.</returns>
 		public async Task<int> DownloadIcon( Tenant tenant )
 		{
 			Directory.CreateDirectory( AppCore.TENANT_DIR );
 			string path = AppCore.GetUniqueFilePath( AppCore.TENANT_DIR );
-			using( var client = new HttpClient() )
+			try
 			{
-				var bytes = await client.GetByteArrayAsync( tenant.IconUrl );
-				using( var stream = AppCore.FileSys.OpenWrite( path ) )
+				using( var client = new HttpClient() )
 				{
-					await stream.WriteAsync( bytes, 0, bytes.Length );
+					var bytes = await client.GetByteArrayAsync( tenant.IconUrl );
+					using( var stream = AppCore.FileSys.OpenWrite( path ) )
+					{
+						await stream.WriteAsync( bytes, 0, bytes.Length );
+					}
 				}
+			}
+			catch( Exception ex )
+			{
+				TraceLog.Error( TAG, "Downloading the icon of tenant {0} failed: {1}", tenant.Id, ex.Message );
+				return tenant.Id;
 			}
 			_db.InsertOrReplace( new TenantSettings { TenantId = tenant.Id, IconFileLoc = path } );
 			TraceLog.Debug( TAG, "Icon of tenant {0} saved to {1}", tenant.Id, path );
