@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Linq;
+using System.Diagnostics.Metrics;
 using System.Threading;
 using Android.App;
 using Android.Content;
@@ -35,24 +36,67 @@ namespace GaldaLin.TouchApp.Tests
 			}
 		}
 
+		static readonly object AppWork = new object();
+		static readonly AsyncLocal<object> _appFlow = new AsyncLocal<object>( OnAppFlowChanged );
+		static int _appWorkRunning;
+		static long _httpRequests;
+		static MeterListener _http;
+
+		static void OnAppFlowChanged( AsyncLocalValueChangedArgs<object> args )
+		{
+			if( args.ThreadContextChanged )
+			{
+				Interlocked.Add( ref _appWorkRunning, args.CurrentValue == AppWork ? 1 : args.PreviousValue == AppWork ? -1 : 0 );
+			}
+		}
+
+		/// <summary>
+		/// Marks the main looper's flow, so that every task, continuation and request that the app's
+		/// code begins there carries the mark, and counts the HTTP client's requests under way.
+		/// </summary>
+		static void TrackAppWork()
+		{
+			Host.Run( () => _appFlow.Value = AppWork );
+			_http = new MeterListener();
+			_http.InstrumentPublished = ( instrument, listener ) =>
+			{
+				if( instrument.Meter.Name == "System.Net.Http" && instrument.Name == "http.client.active_requests" )
+				{
+					listener.EnableMeasurementEvents( instrument );
+				}
+			};
+			_http.SetMeasurementEventCallback<long>( ( instrument, value, tags, state ) => Interlocked.Add( ref _httpRequests, value ) );
+			_http.Start();
+		}
+
+		/// <summary>
+		/// Whether the app's work has ended: nothing posted to the main looper, no work begun there running
+		/// or queued on the thread pool, no HTTP request sent or answer being written and AppCore's save done.
+		/// </summary>
+		static bool AppIsIdle()
+		{
+			Host.Idle();
+			var save = (System.Threading.Tasks.Task)typeof( AppCore ).GetField( "_saveCurInfoTask", BindingFlags.Static | BindingFlags.NonPublic ).GetValue( null );
+			return Volatile.Read( ref _appWorkRunning ) == 0 && ThreadPool.PendingWorkItemCount == 0
+				&& Interlocked.Read( ref _httpRequests ) == 0 && Server.Answering == 0 && ( save == null || save.IsCompleted );
+		}
+
 		/// <summary>
 		/// Starts the server when needed and gives the app a new, empty data folder and fresh state.
 		/// </summary>
 		public static void Reset()
 		{
-			// lets the last test's work (such as MainActivity's app-info refresh) end in its own folder
-			int seen;
-			do
+			if( _http == null )
 			{
-				seen = Server.Requests.Count + Android.Util.Log.Lines.Count;
-				Thread.Sleep( 100 );
-				Host.Idle();
+				TrackAppWork();
 			}
-			while( Server.Requests.Count + Android.Util.Log.Lines.Count != seen );
-			var save = (System.Threading.Tasks.Task)typeof( AppCore ).GetField( "_saveCurInfoTask", BindingFlags.Static | BindingFlags.NonPublic ).GetValue( null );
-			if( save != null )
+			// the last test's work (such as MainActivity's app-info refresh) ends before the state it writes is replaced;
+			// idle twice in a row, so that a response read just now has started its continuation
+			var waited = System.Diagnostics.Stopwatch.StartNew();
+			for( int idle = 0; idle < 2; idle = AppIsIdle() ? idle + 1 : 0 )
 			{
-				( (IAsyncResult)save ).AsyncWaitHandle.WaitOne( 5000 );
+				Assert.True( waited.Elapsed.TotalSeconds < 30, string.Format( "The app's work has not ended: {0} running, {1} queued, {2} requests, {3} answering", _appWorkRunning, ThreadPool.PendingWorkItemCount, _httpRequests, Server.Answering ) );
+				Thread.Sleep( 10 );
 			}
 			Server.FailNext = 0;
 			lock( Server.Requests )

@@ -41,6 +41,9 @@ namespace Stubs.Server
 		/// <summary>The User-Agent of the last request.</summary>
 		public string LastUserAgent;
 
+		/// <summary>Requests received and not yet answered.</summary>
+		public int Answering;
+
 		/// <summary>How many of the next requests fail with 500.</summary>
 		public int FailNext;
 
@@ -85,7 +88,17 @@ namespace Stubs.Server
 				} catch (Exception) {
 					return;
 				}
-				ThreadPool.QueueUserWorkItem (_ => Answer (context));
+				Interlocked.Increment (ref Answering);
+				ThreadPool.QueueUserWorkItem (_ => {
+					try {
+						Answer (context);
+					} catch (Exception e) {
+						// stopped while answering
+						Console.Error.WriteLine ("AppServer: " + e.Message);
+					} finally {
+						Interlocked.Decrement (ref Answering);
+					}
+				});
 			}
 		}
 
