@@ -56,7 +56,7 @@ namespace GaldaLin.TouchApp.Tests
 			TestHost.Server.FailNext = 2;
 			var request = new Probe { UserAgent = "Probe/1.0" };
 			await request.DoRequestAsync();
-			Assert.Equal( HttpStatusCode.OK, request.Response.Response.StatusCode );
+			Assert.Equal( HttpStatusCode.OK, request.Status );
 			Assert.Equal( "Probe/1.0", TestHost.Server.LastUserAgent );
 
 			TestHost.Server.FailNext = 100;
@@ -76,11 +76,13 @@ namespace GaldaLin.TouchApp.Tests
 
 			public bool Handled;
 			public CacheResponse Response;
+			public HttpStatusCode? Status;
 
 			public override void HandleResponseSync( CacheResponse response )
 			{
 				Handled = true;
 				Response = response;
+				Status = response != null ? response.Response.StatusCode : (HttpStatusCode?)null;
 			}
 		}
 	}

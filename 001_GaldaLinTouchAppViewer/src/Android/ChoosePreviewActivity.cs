@@ -102,7 +102,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
             txtEmail.Enabled = enable;
             txtAppId.Enabled = enable;
 
-            progressBar.Visibility = ViewStates.Gone;
+            progressBar.Visibility = enable ? ViewStates.Gone : ViewStates.Visible;
 
         }//SetUIEnabled
 

@@ -60,7 +60,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 
 			// Above 50 dp the footer is collapsed to height 0.
 			if (height > 50) {
-				SetMeasuredDimension (25, 0);
+				SetMeasuredDimension (measuredWidth, 0);
 				return;
 			} else {
 				base.OnMeasure (widthMeasureSpec, heightMeasureSpec);

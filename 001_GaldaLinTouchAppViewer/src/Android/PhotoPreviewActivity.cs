@@ -101,7 +101,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 				} else if (item != null && item.ItemId == Resource.Id.action_share) {
 					ShareThis(null, null);
 				}
-			} else {
+			} else if (item != null && (item.ItemId == Resource.Id.action_send || item.ItemId == Resource.Id.action_share)) {
 				Toast.MakeText (this, "Please select an image", ToastLength.Short).Show ();
 			}
 			return base.OnOptionsItemSelected (item);

@@ -79,6 +79,10 @@ namespace GaldaLin.TouchApp.Viewer.Android.Adapters
             {
                 convertView.FindViewById<ImageView>(Resource.Id.imgIcon).SetImageResource(Resource.Drawable.dummy_launcher);
             }
+            else
+            {
+                convertView.FindViewById<ImageView>(Resource.Id.imgIcon).SetImageBitmap(null);
+            }
 
           return convertView;
 
