@@ -92,7 +92,7 @@ namespace GaldaLin.TouchApp.Viewer
 			cancellationToken.ThrowIfCancellationRequested();
 			var response = await GetResponseAsync( cancellationToken ).ConfigureAwait( false );
 
-			// the response is released after the handler, also when cancellation skips it
+			// The response is released after the handler, also when cancellation skips it.
 			using( response != null ? response.Response : null )
 			{
 				await HandleResponseAsync( response, cancellationToken ).ConfigureAwait( false );
