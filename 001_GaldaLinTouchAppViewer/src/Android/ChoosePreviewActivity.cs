@@ -351,7 +351,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 
         }//SetupPreviewer
 
-        private async Task<string> DownloadSpashImage(string splashUrlstr, CancellationToken cancelToken = default(CancellationToken))
+        private async Task<string> DownloadSplashImage(string splashUrlstr, CancellationToken cancelToken = default(CancellationToken))
         {
           Uri splashUrl;
           if(!Uri.TryCreate(splashUrlstr, UriKind.RelativeOrAbsolute, out splashUrl))
@@ -400,7 +400,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
             
             throw;
           }//catch
-        }//DownloadSpashImage
+        }//DownloadSplashImage
       
         #endregion
 

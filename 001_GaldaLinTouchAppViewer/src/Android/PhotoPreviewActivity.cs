@@ -43,7 +43,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 		Button btnCam, btnGal;
 		global::Android.Net.Uri CapturedImageURI;
 		global::Android.Support.V7.Widget.Toolbar _toolBar;
-		bool IsimageLoaded;
+		bool IsImageLoaded;
 		string Prompt = string.Empty;
 		string IncomingUrl = string.Empty;
 		string Email = string.Empty;
@@ -95,7 +95,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 		{
 			// Send and share both need CapturedImageURI, so they are blocked until an image is
 			// loaded.
-			if (IsimageLoaded) {
+			if (IsImageLoaded) {
 				if (item != null && item.ItemId == Resource.Id.action_send) {
 					SendThis (null, null);
 				} else if (item != null && item.ItemId == Resource.Id.action_share) {
@@ -156,7 +156,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 				CapturedImageURI = global::Android.Net.Uri.Parse (savedInstanceState.GetString (BUNDLESTATE_CAPTUREDURI));
 				FindViewById(Resource.Id.gallery).Visibility = ViewStates.Gone;
 				Thumbnail.Visibility = ViewStates.Visible;
-				IsimageLoaded = true;
+				IsImageLoaded = true;
 				await LoadImageAsync (CapturedImageURI);
 			}
 		}
@@ -193,7 +193,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 			// display the thumbnail
 			if (loadImage) {
 				Thumbnail.Visibility = ViewStates.Visible;
-				IsimageLoaded = true;
+				IsImageLoaded = true;
 				FindViewById(Resource.Id.gallery).Visibility = ViewStates.Gone;
 				// Load and display the image
 				await LoadImageAsync (CapturedImageURI);
