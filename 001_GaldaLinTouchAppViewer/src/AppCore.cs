@@ -262,8 +262,7 @@ namespace GaldaLin.TouchApp.Viewer
 			{
 				if( _pushLogDB == null )
 				{
-					string dataPath = AppCore.DataPath;
-					string pushLogPath = System.IO.Path.Combine( dataPath, "PushLog.db" );
+					string pushLogPath = System.IO.Path.Combine( AppCore.DataPath, "PushLog.db" );
 
 					// The connection is opened on first access and kept for the whole process,
 					// with no locking. Concurrent first calls may each create a connection.

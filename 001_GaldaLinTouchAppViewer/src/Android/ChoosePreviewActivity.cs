@@ -362,7 +362,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 
           try{
             var request = HttpWebRequest.CreateHttp(splashUrl);
-            var response = (HttpWebResponse)await request.GetResponseAsync().ConfigureAwait(false);
+            var response = await request.GetResponseAsync().ConfigureAwait(false);
 
             using(var ws = response.GetResponseStream())
             {

@@ -103,8 +103,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 			// Updates Arguments first so a later recreated view shows the new text; the visible
 			// TextView is updated only when the view exists.
 			Arguments.PutString ("origin", text);
-			var view = View;
-			var promptText = view?.FindViewById<TextView> (Resource.Id.Text);
+			var promptText = View?.FindViewById<TextView> (Resource.Id.Text);
 			if (promptText != null) {
 				promptText.Text = text;
 			}

@@ -73,8 +73,7 @@ namespace GaldaLin.TouchApp.Viewer.Android
 		private int ConvertPixelsToDp(float pixelValue)
 		{
 			// Truncates toward zero, so 152 px at density 3.0 gives 50 dp.
-			var dp = (int)((pixelValue) / Resources.DisplayMetrics.Density);
-			return dp;
+			return (int)(pixelValue / Resources.DisplayMetrics.Density);
 		}
 
     }

@@ -69,8 +69,6 @@ namespace GaldaLin.TouchApp.Viewer.Android
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 			SupportActionBar.Title = string.Empty;
 
-			var Title = FindViewById<Button> (Resource.Id.action_send);
-
 			btnCam.Click += OpenCamera;
 			btnGal.Click += OpenGallery;
 			// Email, subject, message and prompt all come from the "url" extra; a bad url leaves
